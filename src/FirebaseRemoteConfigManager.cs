@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using Firebase.RemoteConfig;
+using QualeMex.Assets.Scripts.Managers;
+
+/// <summary>
+/// Holds remote config defaults and fetches live values once per online session.
+/// </summary>
+public class FirebaseRemoteConfigManager : Manager<FirebaseRemoteConfigManager>
+{
+    public Dictionary<string, object> Default;
+    /// <summary>
+    /// These defaults apply until a fetch is activated. The achievement list is stored as a JSON
+    /// string and parsed by its readers.
+    /// </summary>
+    public FirebaseRemoteConfigManager()
+    {
+        this.Default = new Dictionary<string, object>()
+        {
+            {"SpeedIncrementPerSecond", 0.5f},
+            {"ExperienceScoreMultiplier", 0.01f},
+            {"ScorePerWord", 1},
+            {"Achievements", "{\"AchievementItemList\":[{\"AchievementId\":\"CgkI-7i_uMQeEAIQCw\",\"AchievementRequirement\":300},{\"AchievementId\":\" CgkI-7i_uMQeEAIQDA\",\"AchievementRequirement\":500},{\"AchievementId\":\"CgkI-7i_uMQeEAIQBg\",\"AchievementRequirement\":1000},{\"AchievementId\":\"CgkI-7i_uMQeEAIQDw\",\"AchievementRequirement\":10000},{\"AchievementId\":\"CgkI-7i_uMQeEAIQEA\",\"AchievementRequirement\":50000},{\"AchievementId\":\"CgkI-7i_uMQeEAIQCA\",\"AchievementRequirement\":100000},{\"AchievementId\":\"CgkI-7i_uMQeEAIQDQ\",\"AchievementRequirement\":100},{\"AchievementId\":\"CgkI-7i_uMQeEAIQDg\",\"AchievementRequirement\":250},{\"AchievementId\":\"CgkI-7i_uMQeEAIQBw\",\"AchievementRequirement\":350},{\"AchievementId\":\"CgkI-7i_uMQeEAIQEQ\",\"AchievementRequirement\":100},{\"AchievementId\":\"CgkI-7i_uMQeEAIQEg\",\"AchievementRequirement\":250},{\"AchievementId\":\"CgkI-7i_uMQeEAIQCQ\",\"AchievementRequirement\":350},{\"AchievementId\":\"CgkI-7i_uMQeEAIQEw\",\"AchievementRequirement\":25},{\"AchievementId\":\"CgkI-7i_uMQeEAIQFA\",\"AchievementRequirement\":50},{\"AchievementId\":\"CgkI-7i_uMQeEAIQCg\",\"AchievementRequirement\":75}]}"}
+        };
+    }
+
+    public override void Initialize()
+    {
+        // Defaults are set only on the first call, so a later Initialize does not overwrite
+        // activated values.
+        if (!IsInitialized)
+        {
+            FirebaseRemoteConfig.SetDefaults(Default);
+        }
+        if (DatabaseManager.Instance.NetworkState == NetworkStateEnum.Available)
+        {
+            if (!OnlineInitialized)
+            {
+                OnlineInitialized = true;
+                // A zero cache expiry asks the server for fresh values on every online start.
+                FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWith(fetchTask =>
+                {
+                    // If the most recently fetched config is available,
+                    // set it as active and retrieve the values from it.
+                    if (fetchTask.IsCanceled)
+                    {
+                        Debug("Fetch canceled.");
+                    }
+                    else if (fetchTask.IsFaulted)
+                    {
+                        Debug("Fetch encountered an error.");
+                    }
+                    else if (fetchTask.IsCompleted)
+                    {
+                        Debug("Fetch completed successfully!");
+                    }
+
+                    // The outcome is read from Info rather than the task, because only a
+                    // successful last fetch gets activated.
+                    var info = FirebaseRemoteConfig.Info;
+                    switch (info.LastFetchStatus)
+                    {
+                        case LastFetchStatus.Success:
+                            FirebaseRemoteConfig.ActivateFetched();
+                            Debug(String.Format("Remote data loaded and ready (last fetch time {0}).", info.FetchTime));
+                            break;
+                        case LastFetchStatus.Failure:
+                            switch (info.LastFetchFailureReason)
+                            {
+                                case FetchFailureReason.Error:
+                                    Debug("Fetch failed for unknown reason");
+                                    break;
+                                case FetchFailureReason.Throttled:
+                                    Debug("Fetch throttled until " + info.ThrottledEndTime);
+                                    break;
+                            }
+
+                            break;
+                        case LastFetchStatus.Pending:
+                            Debug("Latest Fetch call still pending.");
+                            break;
+                    }
+                    // Initialization is reported from inside the continuation, after the fetch
+                    // ends whatever its outcome. Loading therefore waits on the network here.
+                    base.Initialize();
+                });
+            }
+            else
+            {
+                base.Initialize();
+            }
+        }
+        else
+        {
+            base.Initialize();
+        }
+    }
+
+    public ConfigValue GetValue(string parameter)
+    {
+        return FirebaseRemoteConfig.GetValue(parameter);
+    }
+}

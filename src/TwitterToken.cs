@@ -1,0 +1,17 @@
+using System;
+using TwitterKit.Unity;
+using UnityEngine.Serialization;
+
+
+[Serializable]
+public class TwitterToken
+{
+	public string AuthToken;
+	public string AuthSecret;
+
+	public TwitterToken(AuthToken authToken)
+	{
+		AuthToken = authToken.token;
+		AuthSecret = authToken.secret;
+	}
+}

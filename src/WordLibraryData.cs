@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+
+[Serializable]
+public class WordLibraryData
+{
+	public List<WordData> Words = new List<WordData>();
+}
