@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Enums;
-using UI.Handlers;
 using UnityEngine;
 using UnityEngine.UI;
 

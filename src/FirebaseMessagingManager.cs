@@ -10,7 +10,6 @@ using QualeMex.Assets.Scripts.Managers;
 using QualeMex.Assets.Scripts.Utilities;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Shared manager for push chat: it keeps this device's registration token, posts outgoing messages
@@ -28,7 +27,7 @@ public class FirebaseMessagingManager : Manager<FirebaseMessagingManager>
     {
         // Handlers are hooked up only once, and only while online. Offline runs skip this and
         // still report initialized.
-        if (DatabaseManager.Instance.NetworkState == NetworkStateEnum.Available && !OnlineInitialized)
+        if (DatabaseManager.Instance.NetworkState == DatabaseManager.NetworkStateEnum.Online && !OnlineInitialized)
         {
             OnlineInitialized = true;
             FirebaseMessaging.TokenReceived += OnTokenReceived;
@@ -43,6 +42,7 @@ public class FirebaseMessagingManager : Manager<FirebaseMessagingManager>
 
     public void LoadMessages()
     {
+        FirebaseDatabaseManager.MessageDatabase.LoadDatabase();
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ public class FirebaseRemoteConfigManager : Manager<FirebaseRemoteConfigManager>
             {"SpeedIncrementPerSecond", 0.5f},
             {"ExperienceScoreMultiplier", 0.01f},
             {"ScorePerWord", 1},
-            {"Achievements", "{\"AchievementItemList\":[{\"AchievementId\":\"CgkI-7i_uMQeEAIQCw\",\"AchievementRequirement\":300},{\"AchievementId\":\" CgkI-7i_uMQeEAIQDA\",\"AchievementRequirement\":500},{\"AchievementId\":\"CgkI-7i_uMQeEAIQBg\",\"AchievementRequirement\":1000},{\"AchievementId\":\"CgkI-7i_uMQeEAIQDw\",\"AchievementRequirement\":10000},{\"AchievementId\":\"CgkI-7i_uMQeEAIQEA\",\"AchievementRequirement\":50000},{\"AchievementId\":\"CgkI-7i_uMQeEAIQCA\",\"AchievementRequirement\":100000},{\"AchievementId\":\"CgkI-7i_uMQeEAIQDQ\",\"AchievementRequirement\":100},{\"AchievementId\":\"CgkI-7i_uMQeEAIQDg\",\"AchievementRequirement\":250},{\"AchievementId\":\"CgkI-7i_uMQeEAIQBw\",\"AchievementRequirement\":350},{\"AchievementId\":\"CgkI-7i_uMQeEAIQEQ\",\"AchievementRequirement\":100},{\"AchievementId\":\"CgkI-7i_uMQeEAIQEg\",\"AchievementRequirement\":250},{\"AchievementId\":\"CgkI-7i_uMQeEAIQCQ\",\"AchievementRequirement\":350},{\"AchievementId\":\"CgkI-7i_uMQeEAIQEw\",\"AchievementRequirement\":25},{\"AchievementId\":\"CgkI-7i_uMQeEAIQFA\",\"AchievementRequirement\":50},{\"AchievementId\":\"CgkI-7i_uMQeEAIQCg\",\"AchievementRequirement\":75}]}"}
+            {"Achievements", "{\"AchievementItemList\":[{\"AchievementId\":\"ACHIEVEMENT_ID_01\",\"AchievementRequirement\":300},{\"AchievementId\":\"ACHIEVEMENT_ID_02\",\"AchievementRequirement\":500},{\"AchievementId\":\"ACHIEVEMENT_ID_03\",\"AchievementRequirement\":1000},{\"AchievementId\":\"ACHIEVEMENT_ID_04\",\"AchievementRequirement\":10000},{\"AchievementId\":\"ACHIEVEMENT_ID_05\",\"AchievementRequirement\":50000},{\"AchievementId\":\"ACHIEVEMENT_ID_06\",\"AchievementRequirement\":100000},{\"AchievementId\":\"ACHIEVEMENT_ID_07\",\"AchievementRequirement\":100},{\"AchievementId\":\"ACHIEVEMENT_ID_08\",\"AchievementRequirement\":250},{\"AchievementId\":\"ACHIEVEMENT_ID_09\",\"AchievementRequirement\":350},{\"AchievementId\":\"ACHIEVEMENT_ID_10\",\"AchievementRequirement\":100},{\"AchievementId\":\"ACHIEVEMENT_ID_11\",\"AchievementRequirement\":250},{\"AchievementId\":\"ACHIEVEMENT_ID_12\",\"AchievementRequirement\":350},{\"AchievementId\":\"ACHIEVEMENT_ID_13\",\"AchievementRequirement\":25},{\"AchievementId\":\"ACHIEVEMENT_ID_14\",\"AchievementRequirement\":50},{\"AchievementId\":\"ACHIEVEMENT_ID_15\",\"AchievementRequirement\":75}]}"}
         };
     }
 
@@ -32,7 +32,7 @@ public class FirebaseRemoteConfigManager : Manager<FirebaseRemoteConfigManager>
         {
             FirebaseRemoteConfig.SetDefaults(Default);
         }
-        if (DatabaseManager.Instance.NetworkState == NetworkStateEnum.Available)
+        if (DatabaseManager.Instance.NetworkState == DatabaseManager.NetworkStateEnum.Online)
         {
             if (!OnlineInitialized)
             {

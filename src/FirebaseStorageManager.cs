@@ -16,7 +16,7 @@ public class FirebaseStorageManager : Manager<FirebaseStorageManager>
 
     public override void Initialize()
     {
-        if (DatabaseManager.Instance.NetworkState == NetworkStateEnum.Available && !OnlineInitialized)
+        if (DatabaseManager.Instance.NetworkState == DatabaseManager.NetworkStateEnum.Online && !OnlineInitialized)
         {
             OnlineInitialized = true;
             _firebaseStorage = FirebaseStorage.GetInstance(StorageUrl);

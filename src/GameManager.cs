@@ -35,7 +35,7 @@ public class GameManager : Manager<GameManager>
         CurrentDifficulty = difficulty;
         switch (gameType)
         {
-            case GameTypeEnum.Single:
+            case GameTypeEnum.Solo:
                 GuiManager.Instance.ShowPanel<InGamePanel>(true);
                 break;
             default:

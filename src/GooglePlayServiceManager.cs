@@ -19,7 +19,7 @@ public class GooglePlayServiceManager : Manager<GooglePlayServiceManager>
     {
         // The platform is configured and activated once, and only when online. It requests email
         // and an id token.
-        if (DatabaseManager.Instance.NetworkState == NetworkStateEnum.Available && !OnlineInitialized)
+        if (DatabaseManager.Instance.NetworkState == DatabaseManager.NetworkStateEnum.Online && !OnlineInitialized)
         {
             OnlineInitialized = true;
             PlayGamesClientConfiguration config = new PlayGamesClientConfiguration

@@ -13,6 +13,7 @@ public class LibraryManager : Manager<LibraryManager>
 
     public override void Initialize()
     {
+        WordLibraryData = JsonUtility.FromJson<WordLibraryData>(Resources.Load<TextAsset>("WordLibraryData").text);
         foreach (var wordData in WordLibraryData.Words)
         {
             // Buckets are keyed by word length. Lengths that no word has get no key.

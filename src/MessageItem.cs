@@ -1,8 +1,5 @@
 using QualeMex.Assets.Scripts.Managers;
 using QualeMex.Assets.Scripts.Utilities;
-using UI;
-using UI.Pages;
-using UMA;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -35,7 +32,7 @@ public class MessageItem : MonoBehaviour
         MessageValueText.text = messageData.data.message;
         if(!string.IsNullOrEmpty(messageData.notification.icon))
         {
-            FileUtils.GetPictureFromUrl(messageData.notification.icon, (texture) =>
+            GuiManager.Instance.GetPictureFromUrl(messageData.notification.icon, (texture) =>
             {
                 ProfilePictureImage.texture = texture;
             });

@@ -5,7 +5,6 @@ using Firebase.Analytics;
 using Firebase.Database;
 using Firebase.Messaging;
 using QualeMex.Assets.Scripts.GameData.Data;
-using QualeMex.Assets.Scripts.GameData.Database;
 using QualeMex.Assets.Scripts.Managers;
 using QualeMex.Assets.Scripts.Utilities;
 using UnityEngine;
@@ -201,6 +200,7 @@ public class ProfileData : IBaseData
 	    {
 		    bool status = !task.IsFaulted && !task.IsCanceled;
 		    Debug.Log("Save Status: " + status);
+		    AssignData(this);
             
 		    if (onSaveCompleted != null)
 		    {
@@ -261,7 +261,7 @@ public class ProfileData : IBaseData
 
 			    if (GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated())
 			    {
-				    GooglePlayServiceManager.Instance.UpdateScore("YOUR_LEADERBOARD_ID", long.Parse(profileData.GetTemporaryData("Score", string.Empty).DataValue), b =>
+				    GooglePlayServiceManager.Instance.UpdateScore("LEADERBOARD_ID", long.Parse(profileData.GetTemporaryData("Score", string.Empty).DataValue), b =>
 					    {
 						    Debug.Log("Success Update Score");
 					    });

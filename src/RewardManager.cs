@@ -46,7 +46,7 @@ public class RewardManager : Manager<RewardManager>
     {
         // Ad setup runs only once and only when online; base.Initialize still runs offline, so
         // IsInitialized does not mean ads are ready.
-        if (Singleton<DatabaseManager>.Instance.NetworkState == Enums.NetworkStateEnum.Online && !OnlineInitialized)
+        if (Singleton<DatabaseManager>.Instance.NetworkState == DatabaseManager.NetworkStateEnum.Online && !OnlineInitialized)
         {
             OnlineInitialized = true;
             _id = AndroidAppId;

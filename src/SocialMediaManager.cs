@@ -1,16 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Credentials.Enums;
 using QualeMex.Assets.Scripts.Managers;
 using Firebase.Auth;
 using Firebase.Database;
-using Firebase.Extensions;
-using UMA;
 using Facebook.Unity;
 using Firebase.Storage;
-using Firebase.Util;
-using Google;
 using QualeMex.Assets.Scripts.Utilities;
 using TwitterKit.Unity;
 using UnityEngine;
@@ -24,7 +19,7 @@ public class SocialMediaManager : Manager<SocialMediaManager>
 {
     public override void Initialize()
     {
-        if(Singleton<DatabaseManager>.Instance.NetworkState == Enums.NetworkStateEnum.Online)
+        if(Singleton<DatabaseManager>.Instance.NetworkState == DatabaseManager.NetworkStateEnum.Online)
         {
             if(!OnlineInitialized)
             {

@@ -54,7 +54,7 @@ public class TutorialPanel : BasePanel
     public void Next()
     {
         // Stop delegating event.
-        if (TutorialManager.Instance.CurrentScenarioData.CurrentScenarioAction.EventName != TutorialScenarioData.TutorialScenarioAction.EventNameEnum.EnableTrigger)
+        if (TutorialManager.Instance.CurrentScenarioData.CurrentScenarioAction.EventName != EventEnum.EnableTrigger)
         {
             // Clicks only advance the scenario while the current action is an EnableTrigger event;
             // otherwise they are ignored.

@@ -1,6 +1,5 @@
 using System;
 using TwitterKit.Unity;
-using UnityEngine.Serialization;
 
 
 [Serializable]

@@ -54,7 +54,7 @@ namespace QualeMex.Assets.Scripts.Managers{
 
         IEnumerator GetServerTimeEnumerator(UnityAction<DateTime> onGetServerTime)
         {
-            var www = new WWW("https://functions.example/GetServerTime");
+            var www = new WWW(FirebaseFunctionsManager.Instance.FunctionUrl + "GetServerTime");
 
             yield return www;
 

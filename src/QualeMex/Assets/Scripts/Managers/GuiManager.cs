@@ -151,6 +151,15 @@ namespace QualeMex.Assets.Scripts.Managers
 
         public void ShowPanelOnly(string panelName, bool value = true, UnityAction onShowFinished = null)
         {
+            foreach (var panel in PanelList)
+            {
+                if (panel.GetType() != typeof(FaderPanel) && !panel.GetType().Name.Contains(panelName))
+                {
+                    panel.SetActive(false);
+                }
+            }
+
+            ShowPanel(panelName, value, onShowFinished);
         }
 
         private BasePanel CreatePanel(BasePanel panel)
@@ -170,7 +179,7 @@ namespace QualeMex.Assets.Scripts.Managers
 
         public void GetPictureFromUrl(string url, UnityAction<Texture2D> onPictureRetrieved)
         {
-            if (DatabaseManager.Instance.NetworkState == NetworkStateEnum.Available)
+            if (DatabaseManager.Instance.NetworkState == DatabaseManager.NetworkStateEnum.Online)
             {
                 StartCoroutine(LoadPictureImageEnumerator(url, onPictureRetrieved));
             }

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Enums
+{
+    public enum GameStateEnum
+    {
+        Idle,
+        Loading,
+        Start
+    }
+}

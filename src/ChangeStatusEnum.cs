@@ -1,0 +1,5 @@
+public enum ChangeStatusEnum
+{
+    Changed,
+    Removed
+}

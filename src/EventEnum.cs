@@ -1,0 +1,6 @@
+public enum EventEnum
+{
+    SelectMap,
+    Continue,
+    EnableTrigger
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One letter of a falling word.
+/// </summary>
+public class Letter : MonoBehaviour
+{
+    public Text LetterText;
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Facebook SDK's HttpMethod: the verb of a Graph request.
+namespace Facebook.Unity
+{
+    public enum HttpMethod
+    {
+        GET,
+        POST,
+        DELETE
+    }
+}

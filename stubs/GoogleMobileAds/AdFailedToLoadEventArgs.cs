@@ -1,0 +1,15 @@
+// Stand-in for Google Mobile Ads' AdFailedToLoadEventArgs: why an ad did not load.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public AdFailedToLoadEventArgs(string message)
+        {
+            Message = message;
+        }
+
+        public string Message { get; }
+    }
+}
