@@ -16,12 +16,14 @@ public sealed unsafe class GameRun : IDisposable
 {
     public const float Frame = 0.02f;
     private LocalBackend _backend;
-    private string _dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    private string _dataPath;
+    private bool _ownsDataPath;
 
     public GameRun(bool online = false, Action beforeLoad = null, string dataPath = null)
     {
         ResetStatics();
-        _dataPath = dataPath ?? _dataPath;
+        _ownsDataPath = dataPath == null;
+        _dataPath = dataPath ?? NewDataPath();
         Application.persistentDataPath = _dataPath;
         Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         UnityEngine.Random.InitState(1);
@@ -34,7 +36,10 @@ public sealed unsafe class GameRun : IDisposable
         Engine.LoadScene(GameScene.Build(_backend?.FunctionUrl, _backend?.ApiUrl));
     }
 
-    public string DataPath => _dataPath;
+    public static string NewDataPath()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    }
 
     /// <summary>
     /// Steps frames until the condition holds; false when it does not within the simulated seconds.
@@ -99,7 +104,7 @@ public sealed unsafe class GameRun : IDisposable
     public void Dispose()
     {
         _backend?.Stop();
-        if (Directory.Exists(_dataPath))
+        if (_ownsDataPath && Directory.Exists(_dataPath))
         {
             Directory.Delete(_dataPath, true);
         }
