@@ -261,7 +261,7 @@ public class ProfileData : IBaseData
 
 			    if (GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated())
 			    {
-				    GooglePlayServiceManager.Instance.UpdateScore("LEADERBOARD_ID", long.Parse(profileData.GetTemporaryData("Score", string.Empty).DataValue), b =>
+				    GooglePlayServiceManager.Instance.UpdateScore("LEADERBOARD_ID", long.Parse(profileData.GetTemporaryData("Score", "0").DataValue), b =>
 					    {
 						    Debug.Log("Success Update Score");
 					    });
