@@ -125,7 +125,7 @@ public class SeamlessObject : MonoBehaviour
 
 	private void Move(Transform tr)
 	{
-		tr.localPosition = Vector3.Lerp(tr.localPosition, (tr.localPosition + Vector3.right) * (int)Direction, Time.deltaTime * Speed);
+		tr.localPosition = Vector3.Lerp(tr.localPosition, tr.localPosition + Vector3.right * (int)Direction, Time.deltaTime * Speed);
 	}
 
 	private void Switch()
