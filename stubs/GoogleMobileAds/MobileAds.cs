@@ -7,11 +7,9 @@ namespace GoogleMobileAds.Api
     public static class MobileAds
     {
         public static bool LoadFails; // stand-in setting: ad loads fail with "No fill"
-        internal static bool PauseOnBackground { get; private set; }
 
         public static void SetiOSAppPauseOnBackground(bool pause)
         {
-            PauseOnBackground = pause;
         }
 
         public static void Initialize(string appId)

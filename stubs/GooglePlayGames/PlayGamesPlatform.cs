@@ -22,11 +22,9 @@ namespace GooglePlayGames
 
         public static PlayGamesPlatform Instance => _instance;
         public ILocalUser localUser => _localUser;
-        internal PlayGamesClientConfiguration Configuration { get; private set; }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            _instance.Configuration = configuration;
         }
 
         public static PlayGamesPlatform Activate()

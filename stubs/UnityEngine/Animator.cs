@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.Animator: records triggers; an animation that a trigger plays can end
-// with an animation event, a method called by name on the same GameObject after the clip's length.
+// Stand-in for Unity's UnityEngine.Animator: the animation a trigger plays can end with an animation
+// event, a method called by name on the same GameObject after the clip's length.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,6 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         [SerializeField] private List<AnimationEvent> _events = new List<AnimationEvent>();
-        internal List<string> Triggers = new List<string>();
 
         /// <summary>
         /// What the scene's animation clips hold: the trigger's clip calls the method after its length.
@@ -21,7 +20,6 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            Triggers.Add(name);
             foreach (var animationEvent in _events)
             {
                 if (animationEvent.Trigger == name && gameObject.activeInHierarchy)
