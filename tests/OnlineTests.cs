@@ -127,8 +127,9 @@ public class OnlineTests
         {
             var local = ProfileData.Instance;
             GameRun.Run(() => ProfileNode.SetRawJsonValueAsync("{\"_userName\":\"Player One\",\"_experience\":7.0,\"LastUpdated\":1}"));
-            GameRun.Run(() => ProfileData.Load());
-            Assert.True(run.Until(() => ProfileNode.GetValueAsync().Result.GetRawJsonValue().Contains("\"LastUpdated\":" + local.LastUpdated)));
+            var loaded = false;
+            GameRun.Run(() => ProfileData.Load(() => loaded = true));
+            Assert.True(run.Until(() => loaded && ProfileNode.GetValueAsync().Result.GetRawJsonValue().Contains("\"LastUpdated\":" + local.LastUpdated)));
             Assert.Same(local, ProfileData.Instance);
 
             GameRun.Run(() => ProfileNode.SetRawJsonValueAsync("{\"_userName\":\"Player One\",\"_level\":3,\"_experience\":42.0,\"LastUpdated\":" + (local.LastUpdated + 1000) + "}"));
