@@ -27,8 +27,7 @@ public class AccountTests
 
     private static bool Logged(string line)
     {
-        var lines = GameRun.Panel<DebuggerPanel>().DebuggerContentParent;
-        return Enumerable.Range(0, lines.childCount).Any(i => lines.GetChild(i).GetComponentInChildren<Text>().text == line);
+        return GameRun.DebuggerLines().Any(text => text.text == line);
     }
 
     private static void Create(GameRun run, string email, string password, string name)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -99,6 +100,34 @@ public sealed unsafe class GameRun : IDisposable
     public static void Run(Action action)
     {
         Engine.Run(action);
+    }
+
+    /// <summary>
+    /// The lines on the debugger panel, oldest first.
+    /// </summary>
+    public static List<Text> DebuggerLines()
+    {
+        var lines = Panel<DebuggerPanel>().DebuggerContentParent;
+        return Enumerable.Range(0, lines.childCount).Select(i => lines.GetChild(i).GetComponentInChildren<Text>()).ToList();
+    }
+
+    /// <summary>
+    /// What the action, run on the main thread, prints to the console.
+    /// </summary>
+    public static string Printed(Action action)
+    {
+        var console = Console.Out;
+        var writer = new StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            Run(action);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return writer.ToString();
     }
 
     public void Dispose()

@@ -30,8 +30,7 @@ public class MessageTests
 
     private static List<string> Logged()
     {
-        var lines = GameRun.Panel<DebuggerPanel>().DebuggerContentParent;
-        return Enumerable.Range(0, lines.childCount).Select(i => lines.GetChild(i).GetComponentInChildren<Text>().text).ToList();
+        return GameRun.DebuggerLines().Select(text => text.text).ToList();
     }
 
     private static void Store(string id, string sender, string to)

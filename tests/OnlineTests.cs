@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Firebase.Database;
 using Firebase.RemoteConfig;
@@ -41,22 +40,6 @@ public class OnlineTests
     }
 
     private static DatabaseReference ProfileNode => FirebaseDatabase.DefaultInstance.RootReference.Child("ProfileData").Child(FirebaseAuthenticationManager.User.UserId);
-
-    private static string Printed(Action action)
-    {
-        var console = Console.Out;
-        var writer = new StringWriter();
-        Console.SetOut(writer);
-        try
-        {
-            GameRun.Run(action);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return writer.ToString();
-    }
 
     [Fact]
     public void OnlineStartTakesTheServerTimeInitializesTheServicesAndSignsInWithPlayGames()
@@ -102,7 +85,7 @@ public class OnlineTests
             Assert.Equal(new[] { "1", "Player One", "4" }, new[] { item.LeaderboardRankText.text, item.LeaderboardNameText.text, item.LeaderboardScoreText.text });
             Assert.Equal("0/100", Menu.PlayerExperienceText.text);
             Assert.Equal(0.04f, Menu.ExperienceSlider.value, 3);
-            Assert.Contains("Player One  4", Printed(Menu.OpenLeaderboard));
+            Assert.Contains("Player One  4", GameRun.Printed(Menu.OpenLeaderboard));
         }
     }
 
@@ -152,7 +135,7 @@ public class OnlineTests
             Assert.False(achievement.completed);
             TypeLetters(run, 1);
             Assert.True(achievement.completed);
-            Assert.Contains("ACHIEVEMENT_ID_13: done", Printed(Menu.ShowAchievement));
+            Assert.Contains("ACHIEVEMENT_ID_13: done", GameRun.Printed(Menu.ShowAchievement));
         }
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using QualeMex.Assets.Scripts.Setup;
 using UnityEngine;
@@ -63,18 +62,7 @@ public class PanelTests
             Assert.Equal(new[] { "Profile", "Main Menu" }, items.Select(item => item.TitleText.text));
             Assert.Equal(new[] { "Icon Profile", "Icon Menu" }, items.Select(item => item.IconImage.sprite.name));
 
-            var console = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
-            {
-                run.Click("Profile");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("Profile Interacted", printed.ToString());
+            Assert.Contains("Profile Interacted", GameRun.Printed(() => run.Click("Profile")));
             Assert.True(GameRun.Panel<ProfilePanel>().gameObject.activeSelf);
             Assert.False(content.gameObject.activeSelf);
             Assert.True(GameRun.Panel<FaderPanel>().gameObject.activeSelf);

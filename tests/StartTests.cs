@@ -70,10 +70,9 @@ public class StartTests
         using (var run = new GameRun())
         {
             run.StartMenu();
-            var lines = GameRun.Panel<DebuggerPanel>().DebuggerContentParent;
-            Assert.Contains(Enumerable.Range(0, lines.childCount), i => lines.GetChild(i).GetComponentInChildren<Text>().text == "Initialize GameManager");
+            Assert.Contains(GameRun.DebuggerLines(), text => text.text == "Initialize GameManager");
             GameRun.Run(() => FirebaseManager.Instance.LogTaskCompletion(Task.FromException(new System.Exception("boom")), "Sign-in"));
-            var texts = Enumerable.Range(0, lines.childCount).Select(i => lines.GetChild(i).GetComponentInChildren<Text>()).ToList();
+            var texts = GameRun.DebuggerLines();
             var error = texts.Single(text => text.text == "Sign-in encounted an error.");
             Assert.Equal(Color.red, error.color);
             Assert.Equal(Color.white, texts.Last().color);
