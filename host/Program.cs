@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Firebase;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,6 +17,7 @@ public static class Program
     public static void Main(string[] args)
     {
         var online = Array.IndexOf(args, "--offline") < 0;
+        PlayGamesPlatform.SignInFails = Array.IndexOf(args, "--no-play-games") >= 0;
         Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "typing-game");
         Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         var backend = online ? new LocalBackend() : null;

@@ -56,7 +56,8 @@ public static class ScreenText
             }
             if (child.GetComponent<Button>() is Button button)
             {
-                text.AppendLine("  [!" + child.name + "]" + (button.interactable ? string.Empty : " (off)"));
+                var caption = button.GetComponentInChildren<Text>()?.text;
+                text.AppendLine("  [!" + (string.IsNullOrEmpty(caption) ? child.name : caption) + "]" + (button.interactable ? string.Empty : " (off)"));
                 continue;
             }
             if (child.GetComponent<Text>() is Text label && !string.IsNullOrEmpty(label.text))

@@ -260,6 +260,7 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
     public void Logout()
     {
         _auth.SignOut();
+        User = null;
         
         UserData.RemoveUser();
     }

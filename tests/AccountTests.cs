@@ -107,6 +107,19 @@ public class AccountTests
     }
 
     [Fact]
+    public void TheFacebookButtonWithNoNetworkShowsTheErrorAndHidesTheBusyPanel()
+    {
+        using (var run = new GameRun())
+        {
+            run.StartMenu();
+            run.Click("CheckUser");
+            run.Click("Facebook");
+            Assert.False(Busy);
+            Assert.Equal("No network connection.", ErrorText.text);
+        }
+    }
+
+    [Fact]
     public void TheTwitterButtonMakesAnAccountWithTheTwitterNameAndLinksIt()
     {
         using (var run = SignedOut())
@@ -181,6 +194,8 @@ public class AccountTests
             GameRun.Run(Auth.Logout);
             Assert.Null(FirebaseAuth.DefaultInstance.CurrentUser);
             Assert.False(File.Exists(file));
+            run.Click("CheckUser");
+            Assert.True(GameRun.Panel<MainMenuPanel>().AnonymPanel.gameObject.activeSelf);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            string outcome = NextLoginResult;
+            string outcome = Application.internetReachability == NetworkReachability.NotReachable ? "No network connection." : NextLoginResult;
             NextLoginResult = null;
             if (outcome == null)
             {

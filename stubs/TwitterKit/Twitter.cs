@@ -20,7 +20,7 @@ namespace TwitterKit.Unity
 
         public static void LogIn(Action<TwitterSession> success, Action<ApiError> failure)
         {
-            ApiError error = NextLoginError;
+            ApiError error = Application.internetReachability == NetworkReachability.NotReachable ? new ApiError(0, "No network connection.") : NextLoginError;
             NextLoginError = null;
             if (error != null)
             {
