@@ -56,8 +56,7 @@ public static class ScreenText
             }
             if (child.GetComponent<Button>() is Button button)
             {
-                var caption = button.GetComponentInChildren<Text>()?.text;
-                text.AppendLine("  [!" + (string.IsNullOrEmpty(caption) ? child.name : caption) + "]" + (button.interactable ? string.Empty : " (off)"));
+                text.AppendLine("  [!" + Caption(button) + "]" + (button.interactable ? string.Empty : " (off)"));
                 continue;
             }
             if (child.GetComponent<Text>() is Text label && !string.IsNullOrEmpty(label.text))
@@ -82,12 +81,21 @@ public static class ScreenText
     }
 
     /// <summary>
+    /// The button's label (the Text inside it), or its name when it shows none.
+    /// </summary>
+    private static string Caption(Button button)
+    {
+        var label = button.GetComponentInChildren<Text>()?.text;
+        return string.IsNullOrEmpty(label) ? button.name : label;
+    }
+
+    /// <summary>
     /// The active button named so, or labelled so.
     /// </summary>
     public static Button FindButton(string name)
     {
         return Scene.Objects.Select(gameObject => gameObject.GetComponent<Button>())
             .FirstOrDefault(button => button != null && button.gameObject.activeInHierarchy
-                                      && (button.name == name || button.GetComponentInChildren<Text>()?.text == name));
+                                      && (button.name == name || Caption(button) == name));
     }
 }
