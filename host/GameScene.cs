@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Firebase;
 using QualeMex.Assets.Scripts.Managers;
 using QualeMex.Assets.Scripts.Setup;
 using UnityEngine;
@@ -13,6 +14,21 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameScene
 {
+    /// <summary>
+    /// The start: sets the save folder and the network, starts the local backend when online, runs
+    /// beforeLoad (stand-in settings) and loads the scene. Returns the backend, null offline.
+    /// </summary>
+    public static LocalBackend Load(string dataPath, bool online, Action beforeLoad = null)
+    {
+        Application.persistentDataPath = dataPath;
+        Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+        var backend = online ? new LocalBackend() : null;
+        backend?.Start();
+        beforeLoad?.Invoke();
+        Engine.LoadScene(Build(backend?.FunctionUrl, backend?.ApiUrl));
+        return backend;
+    }
+
     /// <summary>
     /// Builds the scene inactive and returns its roots for Engine.LoadScene. The prefabs stay under an
     /// inactive holder. The URLs point the cloud functions and the messaging API at the local backend.

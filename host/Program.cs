@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
-using Firebase;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,11 +17,7 @@ public static class Program
     {
         var online = Array.IndexOf(args, "--offline") < 0;
         PlayGamesPlatform.SignInFails = Array.IndexOf(args, "--no-play-games") >= 0;
-        Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "typing-game");
-        Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-        var backend = online ? new LocalBackend() : null;
-        backend?.Start();
-        Engine.LoadScene(GameScene.Build(backend?.FunctionUrl, backend?.ApiUrl));
+        var backend = GameScene.Load(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "typing-game"), online);
 
         var lines = new BlockingCollection<string>();
         new Thread(() =>

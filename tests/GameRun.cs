@@ -25,16 +25,11 @@ public sealed unsafe class GameRun : IDisposable
         ResetStatics();
         _ownsDataPath = dataPath == null;
         _dataPath = dataPath ?? NewDataPath();
-        Application.persistentDataPath = _dataPath;
-        Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-        UnityEngine.Random.InitState(1);
-        if (online)
+        _backend = GameScene.Load(_dataPath, online, () =>
         {
-            _backend = new LocalBackend();
-            _backend.Start();
-        }
-        beforeLoad?.Invoke();
-        Engine.LoadScene(GameScene.Build(_backend?.FunctionUrl, _backend?.ApiUrl));
+            UnityEngine.Random.InitState(1);
+            beforeLoad?.Invoke();
+        });
     }
 
     public static string NewDataPath()
