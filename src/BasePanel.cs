@@ -37,7 +37,6 @@ public class BasePanel : MonoBehaviour {
     public virtual void Deactivate(UnityAction onDeactivated = null) {
         if (GetType() != typeof(FaderPanel))
         {
-            Current = this;
             GuiManager.GetPanel<FaderPanel>().Deactivate(() =>
                 {
                     gameObject.SetActive(false);

@@ -31,7 +31,7 @@ public class EffectManager : Manager<EffectManager>
         {
             yield return new WaitForSeconds(0.01f);
 
-            counter += 0.1f;
+            counter += 0.01f;
         }
         
         InGamePanel.Instance.ShipLaser.gameObject.SetActive(false);

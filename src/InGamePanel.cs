@@ -310,8 +310,8 @@ public class InGamePanel : BasePanel
 
             // Add WPM.
             _wpmTotal += _wpm;
-            // The minute's count is added to the total before clearing, so the average in Lose
-            // covers every full minute.
+            // The minute's count is added to the total before clearing; the average in Lose adds
+            // the words of the unfinished minute.
             _wpm = 0;
         }
     }
@@ -473,7 +473,7 @@ public class InGamePanel : BasePanel
         ExperienceText.text = "Experience Earned: " + experienceEarned;
 
         // Update word per minute.
-        WordPerMinuteTotalText.text = "WPM Average: " + Mathf.Ceil(_wpmTotal / (Singleton<GameManager>.Instance.TotalPlayTime / 60f));
+        WordPerMinuteTotalText.text = "WPM Average: " + Mathf.Ceil((_wpmTotal + _wpm) / (Singleton<GameManager>.Instance.TotalPlayTime / 60f));
 
         // Save new experience.
         ProfileData.Instance.UpdateData("Experience", updatedExperience, delegate (bool success, ProfileData data)

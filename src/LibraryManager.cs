@@ -46,8 +46,8 @@ public class LibraryManager : Manager<LibraryManager>
         var selection = Random.Range(0, targetList.Count);
         var word = targetList[selection];
         // Rejects words whose first letter matches one on screen, so the first keystroke picks out
-        // one word. If a bucket has no word with a free letter, this loop never ends.
-        while (CheckWord(word))
+        // one word. If a bucket has no word with a free letter, the drawn word is kept.
+        while (CheckWord(word) && targetList.Exists(text => !CheckWord(text)))
         {
             selection = Random.Range(0, targetList.Count);
             word = targetList[selection];

@@ -61,10 +61,11 @@ public class NetworkInfoPanel : BasePanel
                 // Refresh login state.
                 if (OnReconnected != null)
                 {
-                    // The callback is cleared after use, so every reconnect needs a new
-                    // subscription.
-                    OnReconnected();
+                    // The callback is cleared before it runs, so every reconnect needs a new
+                    // subscription, which the callback itself may make.
+                    var onReconnected = OnReconnected;
                     OnReconnected = null;
+                    onReconnected();
                 }
             }
             else

@@ -34,9 +34,8 @@ public class TutorialManager : Manager<TutorialManager>
 
     public void StartTutorial(int index, UnityAction onTutorialCompleted = null)
     {
-        // Callbacks are added, not replaced, so ones from earlier starts run again on every later
-        // completion.
-        _onTutorialCompleted += onTutorialCompleted;
+        // Each start replaces the completion callback of the one before.
+        _onTutorialCompleted = onTutorialCompleted;
         _index = index;
         ContinueTutorial();
     }
@@ -66,6 +65,7 @@ public class TutorialManager : Manager<TutorialManager>
             else
             {
                 StopTutorial();
+                yield break;
             }
         }
         StopTutorial();

@@ -19,6 +19,16 @@ public class BaseNumberDataTests
 
         money.AddNumber(2500f);
         Assert.Equal((1, 3f), (money.Level, money.Number));
+
+        money = new MoneyData(0, 0f);
+        money.AddNumber(0.5f);
+        Assert.Equal((0, 0.5f), (money.Level, money.Number));
+
+        money = new MoneyData(4, 1f);
+        money.AddNumber(1e12f);
+        Assert.Equal((4, 2f), (money.Level, money.Number));
+        money.AddNumber(new MoneyData(0, 500f));
+        Assert.Equal((4, 2f), (money.Level, money.Number));
     }
 
     [Fact]
@@ -31,6 +41,8 @@ public class BaseNumberDataTests
         Assert.True(new MoneyData(1, 2.5f) >= new MoneyData(1, 2.5f));
         Assert.True(new MoneyData(1, 2.5f) == 2500);
         Assert.True(new MoneyData(1, 2.5f) != 2400);
+        Assert.True(new MoneyData(1, 2f) > 5);
+        Assert.False(new MoneyData(1, 2f) < 5);
         Assert.Equal(new MoneyData(1, 2.5f), new MoneyData(1, 2.5f));
     }
 }

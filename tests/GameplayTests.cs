@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Assets.Scripts.Enums;
 using QualeMex.Assets.Scripts.Managers;
 using UnityEngine;
@@ -100,7 +101,7 @@ public class GameplayTests
             Assert.Empty(Game.WordList);
             run.Wait(1f);
             Assert.Equal("Experience Earned: " + score * 0.01f, Game.ExperienceText.text);
-            Assert.StartsWith("WPM Average: ", Game.WordPerMinuteTotalText.text);
+            Assert.NotEqual("WPM Average: 0", Game.WordPerMinuteTotalText.text);
             Assert.Equal(score * 0.01f, ProfileData.Instance.Experience);
             Assert.Equal(score.ToString(), ProfileData.Instance.GetTemporaryData("Score").DataValue);
             run.Wait(30f);
@@ -180,6 +181,14 @@ public class GameplayTests
             {
                 Assert.DoesNotContain(LibraryManager.Instance.GetWord()[0], onScreen);
             }
+
+            foreach (var letter in "ABCDEFGHIJKLMNOPQRSTUVWXYZ")
+            {
+                var blocker = new GameObject(letter.ToString(), typeof(RectTransform)).AddComponent<Word>();
+                blocker.Text = letter.ToString();
+                Game.WordList.Add(blocker);
+            }
+            Assert.True(Task.Run(() => LibraryManager.Instance.GetWord()).Wait(5000));
         }
     }
 }

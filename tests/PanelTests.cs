@@ -29,7 +29,8 @@ public class PanelTests
         using (var run = new GameRun())
         {
             run.StartMenu();
-            var completed = 0;
+            int completed = 0, again = 0, waitingStep = 0;
+            TutorialManager.Instance.TutorialDataList[0].TutorialScenarioActionList[2].EventList.AddListener(() => waitingStep++);
             GameRun.Run(() => TutorialManager.Instance.StartTutorial(0, () => completed++));
             GameRun.Run(Tutorial.Next);
             Assert.Equal("Welcome aboard! Words fall toward your ship.", Tutorial.ChatText.text);
@@ -38,6 +39,7 @@ public class PanelTests
             Assert.True(run.Until(() => !Tutorial.gameObject.activeSelf, 1.1f));
             run.Wait(5f);
             Assert.False(Tutorial.gameObject.activeSelf);
+            Assert.Equal(1, waitingStep);
             run.Click("Ready");
             Assert.True(Tutorial.gameObject.activeSelf);
             Assert.Equal("Click Next to go on.", Tutorial.ChatText.text);
@@ -45,6 +47,8 @@ public class PanelTests
             Assert.Equal("Good luck, pilot!", Tutorial.ChatText.text);
             Assert.True(run.Until(() => completed == 1, 2.1f));
             Assert.False(Tutorial.gameObject.activeSelf);
+            GameRun.Run(() => TutorialManager.Instance.StartTutorial(0, () => again++));
+            Assert.Equal((1, 1), (completed, again));
         }
     }
 

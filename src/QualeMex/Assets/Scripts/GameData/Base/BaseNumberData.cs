@@ -89,10 +89,10 @@ namespace QualeMex.Assets.Scripts.GameData.Base
             return !(data == value);
         }
         public static bool operator >(BaseNumberData data, int value) {
-            return data.Number > value || data.Level > value;
+            return data.Number * Math.Pow(1000, data.Level) > value;
         }
         public static bool operator <(BaseNumberData data, int value) {
-            return data.Number < value || data.Level < value;
+            return data.Number * Math.Pow(1000, data.Level) < value;
         }
 
         /// <summary>
@@ -106,8 +106,8 @@ namespace QualeMex.Assets.Scripts.GameData.Base
 
         /// <summary>
         /// Shifts by at most one level per call: 1500 at level 1 becomes 1.5 at level 2, and 0.5 at
-        /// level 2 becomes 500 at level 1. The level never drops below 0, and a negative mantissa
-        /// becomes 0.
+        /// level 2 becomes 500 at level 1. At level 0 a mantissa below 1 stays, and a negative
+        /// mantissa becomes 0.
         /// </summary>
         protected void ValidateNumber() {
             if (_number > 999) {
@@ -115,7 +115,7 @@ namespace QualeMex.Assets.Scripts.GameData.Base
                 _level++;
             }
 
-            if (_number < 1) {
+            if (_number < 1 && _level > 0) {
                 _number *= 1000;
                 _level--;
             }
@@ -151,7 +151,7 @@ namespace QualeMex.Assets.Scripts.GameData.Base
         /// scale: adding 2500 at level 1 adds 2.5.
         /// </summary>
         public void AddNumber(float number) {
-            var zero = 1;
+            var zero = 1f;
             for (var i = 0; i < _level; i++) {
                 zero *= 1000;
             }
@@ -172,7 +172,7 @@ namespace QualeMex.Assets.Scripts.GameData.Base
             if (dLevel == 0) {
                 _number += data.Number;
             } else {
-                var zeroNumber = 1;
+                var zeroNumber = 1f;
                 for (var i = 0; i < zeroCount; i++) {
                     zeroNumber *= 10;
                 }
