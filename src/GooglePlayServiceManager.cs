@@ -102,7 +102,7 @@ public class GooglePlayServiceManager : Manager<GooglePlayServiceManager>
             }
             else
             {
-                PlayGamesPlatform.Instance.ReportProgress(id, (double) value, null);
+                PlayGamesPlatform.Instance.ReportProgress(id, (double) value, onReportCompleted);
             }
         }
     }
@@ -132,6 +132,7 @@ public class GooglePlayServiceManager : Manager<GooglePlayServiceManager>
                          // nothing before a successful login.
                          PlayGamesPlatform.Instance.LoadAchievements(achievements =>
                          {
+                             GooglePlayServiceManager.Instance._achievementList.Clear();
                              foreach (var achievement in achievements)
                              {
                                  var playgameAchievement = (PlayGamesAchievement) achievement;

@@ -68,20 +68,6 @@ public class RewardManager : Manager<RewardManager>
             RequestRewardVideo();
             RequestAdBanner();
 
-            // These handlers are attached to the objects the Request calls just created; a later
-            // Request replaces the object, and the new one has no handlers.
-            _bannerView.OnAdClosed += BannerViewOnOnAdClosed;
-            _bannerView.OnAdFailedToLoad += (o, args) =>
-            {
-                _bannerView.LoadAd(CreateRequest());
-            };
-
-            _interstitial.OnAdClosed += InterstitialOnOnAdClosed;
-            _interstitial.OnAdFailedToLoad += (o, args) =>
-            {
-                _interstitial.LoadAd(CreateRequest());
-            };
-
             ShowBanner();
 
         }
@@ -212,14 +198,26 @@ public class RewardManager : Manager<RewardManager>
     }
     private void RequestAdBanner()
     {
-        // Builds a new banner object on every call; the old reference is overwritten.
+        // Builds a new banner object on every call, with its handlers; the old one is destroyed.
+        _bannerView?.Destroy();
         _bannerView = new BannerView(AndroidBannerAppUnit, AdSize.MediumRectangle, AdPosition.Center);
+        _bannerView.OnAdClosed += BannerViewOnOnAdClosed;
+        _bannerView.OnAdFailedToLoad += (o, args) =>
+        {
+            _bannerView.LoadAd(CreateRequest());
+        };
         _bannerView.LoadAd(CreateRequest());
     }
 
     private void RequestInterstitial()
     {
+        _interstitial?.Destroy();
         _interstitial = new InterstitialAd(AndroidInterstitialAppUnit);
+        _interstitial.OnAdClosed += InterstitialOnOnAdClosed;
+        _interstitial.OnAdFailedToLoad += (o, args) =>
+        {
+            _interstitial.LoadAd(CreateRequest());
+        };
         _interstitial.LoadAd(CreateRequest());
     }
 

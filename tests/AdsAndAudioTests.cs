@@ -28,6 +28,12 @@ public class AdsAndAudioTests
             Assert.True(banner.IsShown);
             Assert.True(run.Until(() => done));
             Assert.False(banner.IsShown);
+
+            for (var closes = 0; closes < 2; closes++)
+            {
+                GameRun.Run(() => ((EventHandler<EventArgs>)typeof(BannerView).GetField("OnAdClosed", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(banner)).Invoke(banner, EventArgs.Empty));
+                Assert.NotSame(banner, banner = Field<BannerView>("_bannerView"));
+            }
         }
     }
 
@@ -46,6 +52,8 @@ public class AdsAndAudioTests
             var next = Field<InterstitialAd>("_interstitial");
             Assert.NotSame(shown, next);
             Assert.True(run.Until(() => next.IsLoaded()));
+            GameRun.Run(RewardManager.Instance.ShowInterstitial);
+            Assert.NotSame(next, Field<InterstitialAd>("_interstitial"));
         }
     }
 

@@ -41,5 +41,10 @@ namespace GoogleMobileAds.Api
             _visible = false;
             Debug.Log("[Ads] banner hidden");
         }
+
+        public void Destroy()
+        {
+            _loaded = false;
+        }
     }
 }

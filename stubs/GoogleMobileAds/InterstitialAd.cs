@@ -41,5 +41,10 @@ namespace GoogleMobileAds.Api
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy()
+        {
+            _loaded = false;
+        }
     }
 }

@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : CustomYieldInstruction
+    public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         private static HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private Task<byte[]> _request;
@@ -60,5 +60,10 @@ namespace UnityEngine
         public string text => Encoding.UTF8.GetString(bytes);
 
         public Texture2D texture => new Texture2D(2, 2);
+
+        // The response is held by a managed task; there is nothing native to free.
+        public void Dispose()
+        {
+        }
     }
 }

@@ -185,8 +185,7 @@ namespace QualeMex.Assets.Scripts.Managers
             }
             else
             {
-                // Offline calls return null right away. An empty URL online returns without
-                // calling back.
+                // Offline calls return null right away, and an empty URL online returns null.
                 onPictureRetrieved?.Invoke(null);
             }
         }
@@ -197,6 +196,7 @@ namespace QualeMex.Assets.Scripts.Managers
             if (string.IsNullOrEmpty(url))
             {
                 DebugLog(null);
+                onPictureRetrieved?.Invoke(null);
                 yield break;
             }
             var www = new WWW(url);
@@ -215,6 +215,7 @@ namespace QualeMex.Assets.Scripts.Managers
                     texture = www.texture;
                 }
             }
+            www.Dispose();
             onPictureRetrieved?.Invoke(texture);
         }
 
