@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Firebase.Database;
+using Firebase.Extensions;
 using QualeMex.Assets.Scripts.GameData.Base;
 using QualeMex.Assets.Scripts.Managers;
 using QualeMex.Assets.Scripts.Utilities;
@@ -18,6 +19,9 @@ public class Database<T> where T : IBaseData {
     private DatabaseReference _dataReference;
 
     public void InitializeDatabase() {
+        if (_dataReference != null) {
+            return;
+        }
         // The node key is the type name, so renaming T changes the database path.
         _dataReference = Singleton<FirebaseDatabaseManager>.Instance.Reference.Child(typeof(T).Name);
         _dataReference.ChildChanged += DataReferenceOnChildChanged;
@@ -93,11 +97,10 @@ public class Database<T> where T : IBaseData {
             });
         }
 
-        // Handlers run once and are then cleared. IsLoaded is set only when a handler was
-        // registered.
+        // Handlers run once and are then cleared.
+        IsLoaded = true;
         if (OnDatabaseLoaded != null) {
             GuiManager.DebugLog("On Database Loaded");
-            IsLoaded = true;
             OnDatabaseLoaded.Invoke();
             OnDatabaseLoaded = null;
         }
@@ -110,9 +113,8 @@ public class Database<T> where T : IBaseData {
         // Uses += so callbacks from repeated calls add up until a load completes.
         OnDatabaseLoaded += onDatabaseLoaded;
 
-        // ContinueWith gives no scheduler, so the result and the loaded handlers may run off the
-        // Unity main thread.
-        _dataReference.GetValueAsync().ContinueWith(task => {
+        // The result and the loaded handlers run on the Unity main thread.
+        _dataReference.GetValueAsync().ContinueWithOnMainThread(task => {
             if (task.IsFaulted || task.IsCanceled) {
                 GuiManager.DebugLog(Utility.GetErrorString(task));
             } else {

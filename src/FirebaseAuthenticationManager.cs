@@ -5,6 +5,7 @@ using QualeMex.Assets.Scripts.Managers;
 using QualeMex.Assets.Scripts.Utilities;
 using Firebase;
 using Firebase.Auth;
+using Firebase.Extensions;
 using Facebook.Unity;
 using Firebase.Analytics;
 using TwitterKit.Unity;
@@ -91,7 +92,7 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
 
     public void SignInAnonymously(UnityAction onLoggedIn)
     {
-        _auth.SignInAnonymouslyAsync().ContinueWith((result) =>
+        _auth.SignInAnonymouslyAsync().ContinueWithOnMainThread((result) =>
         {
             HandleSignInResult(result);
             onLoggedIn?.Invoke();
@@ -178,14 +179,14 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
         GuiManager.ShowBusyPanel();
         if(User == null)
         {
-            _auth.SignInWithCredentialAsync(credential).ContinueWith(result =>
+            _auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(result =>
             {
                 LoginWithCredentialAction(result, onLoginFinished);
             });
         }
         else
         {
-            User.LinkWithCredentialAsync(credential).ContinueWith(result =>
+            User.LinkWithCredentialAsync(credential).ContinueWithOnMainThread(result =>
             {
                 LoginWithCredentialAction(result, onLoginFinished);
             });
@@ -209,7 +210,10 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
         {
             HandleSignInResult((Task<FirebaseUser>) task, () =>
             {
-                UserData.SetEmailAndPassword(email, password);
+                if (!task.IsFaulted && !task.IsCanceled)
+                {
+                    UserData.SetEmailAndPassword(email, password);
+                }
                 onSignInFinished?.Invoke(task);
             });
         });
@@ -218,7 +222,7 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
     public void CreateNewUser(string email, string password, string userName, string profilePictureUrl, UnityAction<Task<FirebaseUser>> onCreateNewUserFinished)
     {
         GuiManager.ShowBusyPanel();
-        _auth.CreateUserWithEmailAndPasswordAsync(email, password).ContinueWith((result =>
+        _auth.CreateUserWithEmailAndPasswordAsync(email, password).ContinueWithOnMainThread((result =>
         {
             HandleSignInResult(result);
             if (!result.IsFaulted)
@@ -230,6 +234,10 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
                     onCreateNewUserFinished?.Invoke(result);
                 });
             }
+            else
+            {
+                onCreateNewUserFinished?.Invoke(result);
+            }
         }));
     }
 
@@ -237,7 +245,7 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
     {
         GuiManager.ShowBusyPanel();
 
-        _auth.SendPasswordResetEmailAsync(email).ContinueWith(result =>
+        _auth.SendPasswordResetEmailAsync(email).ContinueWithOnMainThread(result =>
         {
             GuiManager.ShowBusyPanel(false);
 
@@ -249,7 +257,7 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
     {
         if (User != null)
         {
-            _auth.SendPasswordResetEmailAsync(User.Email).ContinueWith(result =>
+            _auth.SendPasswordResetEmailAsync(User.Email).ContinueWithOnMainThread(result =>
             {
                 onResetPasswordCompleted?.Invoke(result);
             });
@@ -333,7 +341,7 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
         FirebaseAuth senderAuth = sender as FirebaseAuth;
         if (senderAuth == _auth && senderAuth.CurrentUser != null)
         {
-            senderAuth.CurrentUser.TokenAsync(false).ContinueWith(
+            senderAuth.CurrentUser.TokenAsync(false).ContinueWithOnMainThread(
                 task => Debug(String.Format("Token[0:8] = {0}", task.Result.Substring(0, 8))));
         }
     }

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Firebase.Database;
+using Firebase.Extensions;
 using QualeMex.Assets.Scripts.Managers;
 using UnityEngine;
 using UnityEngine.Events;
@@ -35,7 +36,7 @@ public class FirebaseDatabaseManager : Manager<FirebaseDatabaseManager>
             var dRef = _reference.Child(data.GetType().Name).Child(data.Id);
             var json = JsonUtility.ToJson(data);
             
-            dRef.SetRawJsonValueAsync(json).ContinueWith(task =>
+            dRef.SetRawJsonValueAsync(json).ContinueWithOnMainThread(task =>
             {
                 onSaveCompleted?.Invoke(task);
             });
@@ -49,7 +50,7 @@ public class FirebaseDatabaseManager : Manager<FirebaseDatabaseManager>
     public void RemoveFromDatabase<T>(T data, UnityAction<Task> onRemoveCompleted) where T : IBaseData 
     {
         var dRef = _reference.Child(data.GetType().Name).Child(data.Id);
-        dRef.RemoveValueAsync().ContinueWith(task =>
+        dRef.RemoveValueAsync().ContinueWithOnMainThread(task =>
         {
             onRemoveCompleted?.Invoke(task);
         });
@@ -71,7 +72,7 @@ public class FirebaseDatabaseManager : Manager<FirebaseDatabaseManager>
                     dRef.ChildChanged += onDataChanged;
                 }
     
-                dRef.GetValueAsync().ContinueWith(task =>
+                dRef.GetValueAsync().ContinueWithOnMainThread(task =>
                 {
                     Debug("Task is " + (task == null ? "null" : "not null"));
                     onLoadCompleted?.Invoke(task);

@@ -69,7 +69,8 @@ public class FirebaseMessagingManager : Manager<FirebaseMessagingManager>
 
     /// <summary>
     /// Tries the stored copy of the message up to 3 times, checking once per second. If none of the
-    /// loads returns a value, the message is built from the push payload alone.
+    /// loads returns a value, the message is built from the push payload alone. It then joins the
+    /// loaded messages.
     /// </summary>
     private IEnumerator OnMessageRecievedEnumerator(MessageReceivedEventArgs e)
     {
@@ -131,6 +132,8 @@ public class FirebaseMessagingManager : Manager<FirebaseMessagingManager>
             newMessage.targetId = ProfileData.Instance.Id;
             newMessage.to = RegistrationToken;
         }
+
+        FirebaseDatabaseManager.MessageDatabase.List.Add(newMessage);
     }
 
     public void SendNewMessage(string message, UnityAction<Message> onMessageSent)
@@ -169,9 +172,14 @@ public class FirebaseMessagingManager : Manager<FirebaseMessagingManager>
         var www = new WWW(ApiUrl, postData, headers);
         yield return www;
         
-        // The message id is taken from the first entry of the response's results array, so a reply
-        // without results fails here.
-        var newMessageCallback = JsonUtility.FromJson<MessageCallback>(www.text);
+        // The message id is taken from the first entry of the response's results array. A failed
+        // request or a reply without results saves nothing and calls back with null.
+        var newMessageCallback = string.IsNullOrEmpty(www.error) ? JsonUtility.FromJson<MessageCallback>(www.text) : null;
+        if (newMessageCallback == null || newMessageCallback.results == null || newMessageCallback.results.Length == 0)
+        {
+            onSendMessageCompleted?.Invoke(null);
+            yield break;
+        }
         newMessage.MessageId = newMessageCallback.results[0].message_id;
         FirebaseDatabaseManager.Instance.SaveToDatabase(newMessage, task =>
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Firebase.Extensions;
 using Firebase.RemoteConfig;
 using QualeMex.Assets.Scripts.Managers;
 
@@ -38,7 +39,7 @@ public class FirebaseRemoteConfigManager : Manager<FirebaseRemoteConfigManager>
             {
                 OnlineInitialized = true;
                 // A zero cache expiry asks the server for fresh values on every online start.
-                FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWith(fetchTask =>
+                FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWithOnMainThread(fetchTask =>
                 {
                     // If the most recently fetched config is available,
                     // set it as active and retrieve the values from it.

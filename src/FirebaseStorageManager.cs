@@ -42,12 +42,10 @@ public class FirebaseStorageManager : Manager<FirebaseStorageManager>
 
         var task = _firebaseStorage.RootReference.Child(userId).Child(fileName).PutBytesAsync(data);
         yield return new WaitUntil(() => task.IsCompleted);
-        // A failed upload throws and ends the coroutine, so the callback only ever receives a task
-        // that did not fault.
+        // A failed upload is logged, and the callback receives the faulted task.
         if (task.IsFaulted)
         {
             Debug(task.Exception.ToString());
-            throw task.Exception;
         }
 
         onUploadCompleted?.Invoke(task);

@@ -124,7 +124,7 @@ public class GameManager : Manager<GameManager>
         {
             var name = FirebaseAuthenticationManager.User.DisplayName;
             var email = FirebaseAuthenticationManager.User.Email;
-            var photo = FirebaseAuthenticationManager.User.PhotoUrl == null ? string.Empty : FirebaseAuthenticationManager.User.PhotoUrl.AbsolutePath;
+            var photo = FirebaseAuthenticationManager.User.PhotoUrl == null ? string.Empty : FirebaseAuthenticationManager.User.PhotoUrl.AbsoluteUri;
             if (photo == string.Empty && PlayGamesPlatform.Instance.IsAuthenticated())
             {
                 photo = PlayGamesPlatform.Instance.GetUserImageUrl();

@@ -1,5 +1,6 @@
 using Firebase.Analytics;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Messaging;
 using QualeMex.Assets.Scripts.Managers;
 using QualeMex.Assets.Scripts.Utilities;
@@ -21,7 +22,7 @@ public class MessageDatabase : Database<Message>
 	    
 	    dataReference
 			    .OrderByChild("data/sender").EqualTo(FirebaseMessagingManager.Instance.RegistrationToken)
-			    .GetValueAsync().ContinueWith(task =>
+			    .GetValueAsync().ContinueWithOnMainThread(task =>
 				    {
 					    if (task.IsFaulted || task.IsCanceled)
 					    {
@@ -38,7 +39,7 @@ public class MessageDatabase : Database<Message>
             
 						    dataReference
 								    .OrderByChild("to").EqualTo(FirebaseMessagingManager.Instance.RegistrationToken)
-								    .GetValueAsync().ContinueWith(t =>
+								    .GetValueAsync().ContinueWithOnMainThread(t =>
 									    {
 										    if (t.IsFaulted || t.IsCanceled)
 										    {

@@ -23,7 +23,8 @@ public class MessageItem : MonoBehaviour
         // Takes 16 characters from index 2; an id shorter than 18 characters throws, and
         // non-numeric text makes Parse throw.
         data = data.Substring(2, 16);
-        // Divides by 1000 to turn milliseconds into seconds, so 1500000000000 becomes 1500000000.
+        // The 16 digits are microseconds; dividing by 1000 gives the milliseconds that
+        // UnixTimeStampToDateTime takes, so 1500000000000000 becomes 1500000000000.
         double _double = double.Parse(data) / 1000;
 
         string dateTimeLong = Utility.UnixTimeStampToDateTime(_double).ToLongTimeString();

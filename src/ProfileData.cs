@@ -72,8 +72,8 @@ public class ProfileData : IBaseData
                 return;
             }
 
-            _level += 1;
-            _experience = _experience - 100f;
+            _level += (int)(_experience / 100f);
+            _experience = _experience % 100f;
             if (OnProfileDataUpdated != null)
             {
                 OnProfileDataUpdated(_instance);
@@ -165,7 +165,7 @@ public class ProfileData : IBaseData
 		        continue;
 	        }
 	        
-	        propertyInfo.SetValue(_instance, value, null);
+	        propertyInfo.SetValue(this, value, null);
 	        break;
         }
 
@@ -190,6 +190,11 @@ public class ProfileData : IBaseData
 		    if (onSaveCompleted != null)
 		    {
 			    onSaveCompleted(true, this);
+		    }
+
+		    if (showBusyPanel)
+		    {
+			    GuiManager.ShowBusyPanel(false);
 		    }
 	    });
     }
@@ -289,7 +294,7 @@ public class ProfileData : IBaseData
     private static void OnDataChanged(object sender, ChildChangedEventArgs args)
     {
 	    Debug.Log(JsonUtility.ToJson(Instance));
-	    Debug.Log(args.Snapshot.GetRawJsonValue());
+	    Debug.Log(args?.Snapshot?.GetRawJsonValue());
 	    if (args == null)
         {
             return;

@@ -48,8 +48,10 @@ public class AccountTests
             Assert.True(run.Until(() => GameRun.Panel<MainMenuPanel>().PlayerNameText.text == "Ann" && !Busy));
             Assert.Contains("ann@example.com", File.ReadAllText(Path.Combine(Application.persistentDataPath, "UserData.json")));
 
-            GameRun.Run(() => Auth.CreateNewUser("ann@example.com", "other", "Bob", string.Empty, null));
-            Assert.True(run.Until(() => Logged("The email address is already in use by another account.")));
+            var failed = false;
+            GameRun.Run(() => Auth.CreateNewUser("ann@example.com", "other", "Bob", string.Empty, task => failed = task.IsFaulted));
+            Assert.True(run.Until(() => failed));
+            Assert.True(Logged("The email address is already in use by another account."));
             Assert.Equal("Ann", ProfileData.Instance.Username);
         }
     }
@@ -63,12 +65,16 @@ public class AccountTests
         {
             FirebaseAuth.DefaultInstance.CreateUserWithEmailAndPasswordAsync("ann@example.com", "secret1").Wait();
             FirebaseAuthenticationManager.UserData.SetEmailAndPassword("ann@example.com", storedPassword);
+            var file = Path.Combine(Application.persistentDataPath, "UserData.json");
+            var stored = UserData.Load();
+            File.Delete(file);
             Task result = null;
-            GameRun.Run(() => UserData.Load().Login(task => result = task));
+            GameRun.Run(() => stored.Login(task => result = task));
             Assert.True(run.Until(() => result != null));
             Assert.Equal(signsIn, !result.IsFaulted);
             Assert.Equal(signsIn, FirebaseAuthenticationManager.User != null);
             Assert.Equal(signsIn, !Logged("The password is wrong."));
+            Assert.Equal(signsIn, File.Exists(file));
         }
     }
 

@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using Firebase.Database;
 using Firebase.Messaging;
@@ -39,17 +37,6 @@ public class MessageTests
             "{\"MessageId\":\"" + id + "\",\"to\":\"" + to + "\",\"data\":{\"message\":\"m " + id + "\",\"sender\":\"" + sender + "\"}}"));
     }
 
-    private static IEnumerator Receive(FirebaseMessage push)
-    {
-        var method = typeof(FirebaseMessagingManager).GetMethod("OnMessageRecievedEnumerator", BindingFlags.Instance | BindingFlags.NonPublic);
-        return (IEnumerator)method.Invoke(Messaging, new object[] { new MessageReceivedEventArgs { Message = push } });
-    }
-
-    private static Message Rebuilt(IEnumerator receiving)
-    {
-        return (Message)receiving.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Single(f => f.Name.StartsWith("<newMessage>")).GetValue(receiving);
-    }
-
     [Fact]
     public void ASentMessageIsPostedSavedUnderItsIdAndItsPushIsRebuiltFromTheDatabase()
     {
@@ -66,7 +53,12 @@ public class MessageTests
             Assert.Equal(ProfileData.Instance.Id, sent.from);
             Assert.Contains("\"hello there\"", Root.Child("Message").Child(sent.MessageId).GetValueAsync().Result.GetRawJsonValue());
             Assert.True(run.Until(() => Logged().Any(line => line == "Recieve Message: hello there")));
-            Assert.True(run.Until(() => Logged().Any(line => line.Contains("\"MessageId\":\"" + sent.MessageId + "\"") && line.Contains("\"senderName\":\"Player One\""))));
+            Assert.True(run.Until(() => FirebaseDatabaseManager.MessageDatabase.List.Any(message => message.MessageId == sent.MessageId && message.senderName == "Player One")));
+
+            var failed = false;
+            Messaging.ApiUrl += "/missing";
+            GameRun.Run(() => Messaging.SendNewMessage("lost", message => failed = message == null));
+            Assert.True(run.Until(() => failed));
         }
     }
 
@@ -88,13 +80,13 @@ public class MessageTests
         using (var run = SignedIn())
         {
             var push = new FirebaseMessage { MessageId = "0:1765000000000000%00", From = "friend", Data = new Dictionary<string, string> { ["message"] = "hi", ["sender"] = "their token" } };
-            var receiving = Receive(push);
-            GameRun.Run(() => Messaging.StartCoroutine(receiving));
+            FirebaseMessaging.Deliver(push);
             run.Wait(1.5f);
             Assert.Equal(new[] { "Trying...1", "Trying...2" }, Logged().Where(line => line.StartsWith("Trying")));
             run.Wait(2f);
             Assert.Equal(3, Logged().Count(line => line.StartsWith("Trying")));
-            var message = Rebuilt(receiving);
+            Assert.True(run.Until(() => FirebaseDatabaseManager.MessageDatabase.List.Count == 1));
+            var message = FirebaseDatabaseManager.MessageDatabase.List[0];
             Assert.Equal(new[] { "friend", "friend", "hi", "their token", Messaging.RegistrationToken, ProfileData.Instance.Id },
                 new[] { message.from, message.senderName, message.data.message, message.data.sender, message.to, message.targetId });
         }
@@ -134,6 +126,9 @@ public class MessageTests
             message.data.message = "hello";
             message.notification.icon = new Uri(picture).AbsoluteUri;
 
+            var pictureless = false;
+            GameRun.Run(() => GuiManager.Instance.GetPictureFromUrl(string.Empty, texture => pictureless = texture == null));
+            Assert.True(run.Until(() => pictureless));
             GameRun.Run(() => item.SetData(message));
             Assert.Equal(DateTimeOffset.FromUnixTimeMilliseconds(1765000000123).LocalDateTime.ToLongTimeString(), item.TimeValueText.text);
             Assert.Equal(new[] { "Player One", "hello" }, new[] { item.SenderNameText.text, item.MessageValueText.text });
@@ -186,6 +181,12 @@ public class MessageTests
             Assert.True(upload.IsCompleted && !upload.IsFaulted);
             Assert.Equal(12, upload.Result.SizeBytes);
             Assert.Equal(FirebaseAuthenticationManager.User.UserId + "/notes.txt", upload.Result.Path);
+
+            upload = null;
+            Application.internetReachability = NetworkReachability.NotReachable;
+            GameRun.Run(() => FirebaseStorageManager.Instance.UploadFile("notes.txt", path, task => upload = task));
+            Assert.True(run.Until(() => upload != null));
+            Assert.True(upload.IsFaulted);
         }
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using Firebase.Auth;
 using Firebase.Database;
 using Firebase.RemoteConfig;
 using GooglePlayGames;
@@ -44,7 +46,8 @@ public class OnlineTests
     [Fact]
     public void OnlineStartTakesTheServerTimeInitializesTheServicesAndSignsInWithPlayGames()
     {
-        using (var run = SignedIn())
+        var photo = new Uri(Path.Combine(Path.GetTempPath(), "photo.png"));
+        using (var run = SignedIn(() => FirebaseAuth.DefaultInstance.StateChanged += (sender, args) => FirebaseAuth.DefaultInstance.CurrentUser.PhotoUrl = photo))
         {
             Assert.Equal(DatabaseManager.NetworkStateEnum.Online, DatabaseManager.Instance.NetworkState);
             Assert.True(Math.Abs((DatabaseManager.CurrentTime - DateTime.Now).TotalSeconds) < 5);
@@ -54,6 +57,7 @@ public class OnlineTests
             Assert.False(string.IsNullOrEmpty(FirebaseMessagingManager.Instance.RegistrationToken));
             Assert.Equal(LastFetchStatus.Success, FirebaseRemoteConfig.Info.LastFetchStatus);
             Assert.Contains("\"_userName\":\"Player One\"", ProfileNode.GetValueAsync().Result.GetRawJsonValue());
+            Assert.Equal(photo.AbsoluteUri, ProfileData.Instance.ProfilePictureUrl);
         }
     }
 
@@ -100,6 +104,10 @@ public class OnlineTests
             Assert.True(run.Until(() => !busy.gameObject.activeSelf));
             Assert.Contains("\"_userName\":\"Ace\"", ProfileNode.GetValueAsync().Result.GetRawJsonValue());
             Assert.Equal("Ace", Menu.PlayerNameText.text);
+
+            Application.internetReachability = NetworkReachability.NotReachable;
+            GameRun.Run(() => ProfileData.Instance.UpdateData("Bea", null, null));
+            Assert.True(run.Until(() => !busy.gameObject.activeSelf && Menu.PlayerNameText.text == "Bea"));
         }
     }
 
@@ -157,6 +165,8 @@ public class OnlineTests
             GameRun.Run(() => GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_14", 60, done => reports++, true));
             run.Wait(1f);
             Assert.Equal(1, reports);
+            GameRun.Run(() => GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_12", 350, done => reports++));
+            Assert.True(run.Until(() => reports == 2));
         }
     }
 
@@ -207,6 +217,11 @@ public class OnlineTests
             Assert.True(run.Until(() => answer != null));
             var seconds = double.Parse(answer, System.Globalization.CultureInfo.InvariantCulture);
             Assert.True(Math.Abs(seconds - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0) < 5);
+
+            var time = DateTime.MinValue;
+            FirebaseFunctionsManager.Instance.FunctionUrl += "missing/";
+            GameRun.Run(() => DatabaseManager.Instance.GetServerTime(now => time = now));
+            Assert.True(run.Until(() => Math.Abs((time - DateTime.Now).TotalSeconds) < 5));
         }
     }
 

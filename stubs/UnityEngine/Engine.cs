@@ -8,6 +8,8 @@ namespace UnityEngine
     {
         private static MainThreadScheduler _scheduler = new MainThreadScheduler();
 
+        internal static System.Threading.Tasks.TaskScheduler MainThread => _scheduler;
+
         /// <summary>
         /// Queues an action to run on the main thread at the start of the next frame; any thread may call it.
         /// </summary>

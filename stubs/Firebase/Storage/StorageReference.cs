@@ -1,6 +1,8 @@
-// Stand-in for Firebase's StorageReference: a file in a bucket, bytes kept in memory.
+// Stand-in for Firebase's StorageReference: a file in a bucket, bytes kept in memory; with no network an
+// upload fails.
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using UnityEngine;
 
 namespace Firebase.Storage
 {
@@ -24,6 +26,11 @@ namespace Firebase.Storage
             if (bytes == null || _path.Length == 0)
             {
                 return Task.FromException<StorageMetadata>(new FirebaseException(1, "Nothing to upload, or no file name."));
+            }
+
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                return Task.FromException<StorageMetadata>(new FirebaseException(2, "No network connection."));
             }
 
             _files[_bucket + "/" + _path] = (byte[])bytes.Clone();

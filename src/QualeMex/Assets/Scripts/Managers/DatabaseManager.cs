@@ -60,9 +60,13 @@ namespace QualeMex.Assets.Scripts.Managers{
 
             var unixString = www.text;
 
-            unixString = unixString.Substring(0, unixString.IndexOf("."));
+            if (unixString.Contains("."))
+            {
+                unixString = unixString.Substring(0, unixString.IndexOf("."));
+            }
 
-            var unix = long.Parse(unixString + "000");
+            // A failed request keeps the device's clock, as an offline start does.
+            var unix = string.IsNullOrEmpty(www.error) ? long.Parse(unixString + "000") : Utility.ConvertToUnixTime(DateTime.Now);
             var dateTime = Utility.UnixTimeStampToDateTime(unix);
             
             _currentTime = dateTime;
