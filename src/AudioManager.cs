@@ -66,11 +66,11 @@ public class AudioManager : Manager<AudioManager>
 	
     public void PlayBgm(string bgmName)
     {
-	    foreach (var sfxName in BgmList)
+	    foreach (var bgm in BgmList)
 	    {
-		    if (sfxName.name.Contains(bgmName))
+		    if (bgm.name.Contains(bgmName))
 		    {
-			    PlayBgm(BgmList.IndexOf(sfxName));
+			    PlayBgm(BgmList.IndexOf(bgm));
 			    break;
 		    }
 	    }
@@ -94,9 +94,9 @@ public class AudioManager : Manager<AudioManager>
         
         foreach (var clipGroup in SfxList)
         {
-            foreach (var sfxName in clipGroup.ClipList)
+            foreach (var clip in clipGroup.ClipList)
             {
-                if (sfxname == sfxName.name)
+                if (sfxname == clip.name)
                 {
                     PlaySfx(groupIndex, index);
                     return;

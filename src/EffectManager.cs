@@ -42,10 +42,10 @@ public class EffectManager : Manager<EffectManager>
     public void ShakeCamera()
     {
         if (_effectCoroutine != null) Instance.StopCoroutine(_effectCoroutine);
-        _effectCoroutine = Instance.StartCoroutine(Instance.ShakeCameraEnumeator());
+        _effectCoroutine = Instance.StartCoroutine(Instance.ShakeCameraEnumerator());
     }
     
-    IEnumerator ShakeCameraEnumeator()
+    IEnumerator ShakeCameraEnumerator()
     {
         var time = 0.5f;
         _counter = 0;

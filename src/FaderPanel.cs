@@ -43,16 +43,16 @@ public class FaderPanel : BasePanel
         float targetAlpha = value ? 1 : 0;
         float currentAlpha = value ? 0 : 1;
         SetAlpha(currentAlpha);
-        bool completed = true;
+        bool fading = true;
         // The check runs before each step, so one step past the target is also applied: alpha goes
         // 0, 0.1 … about 1.1, and the fade takes about 12 × 0.05 s = 0.6 s.
-        while(completed)
+        while(fading)
         {
             if(value)
-                completed = currentAlpha < targetAlpha;
+                fading = currentAlpha < targetAlpha;
             else
             {
-                completed = currentAlpha > targetAlpha;
+                fading = currentAlpha > targetAlpha;
             }
             yield return new WaitForSeconds(0.05f);
             currentAlpha += value ? 0.1f : -0.1f;

@@ -64,7 +64,7 @@ public class FirebaseMessagingManager : Manager<FirebaseMessagingManager>
         UnityEngine.Debug.LogError(e.Message);
         // The lookup is handed to a coroutine so the event handler returns at once. The retries
         // then wait on the frame loop.
-        StartCoroutine(OnMessageRecievedEnumerator(e));
+        StartCoroutine(OnMessageReceivedEnumerator(e));
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ public class FirebaseMessagingManager : Manager<FirebaseMessagingManager>
     /// loads returns a value, the message is built from the push payload alone. It then joins the
     /// loaded messages.
     /// </summary>
-    private IEnumerator OnMessageRecievedEnumerator(MessageReceivedEventArgs e)
+    private IEnumerator OnMessageReceivedEnumerator(MessageReceivedEventArgs e)
     {
         var newMessage = new Message {MessageId = e.Message.MessageId};
 

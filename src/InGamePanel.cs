@@ -263,20 +263,20 @@ public class InGamePanel : BasePanel
         CalculateWpm();
 
         // Check time achievement.
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_01", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementCheked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_01", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementChecked, false);
         // All three timed achievements receive the same play time; the service decides which
         // thresholds are met.
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_02", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementCheked, false);
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_03", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementCheked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_02", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementChecked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_03", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementChecked, false);
 
         // Check no error achievement.
         if (!_error)
         {
             // The no-error achievements are only checked while no key has broken the combo this
             // run.
-            GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_04", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementCheked, false);
-            GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_05", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementCheked, false);
-            GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_06", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementCheked, false);
+            GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_04", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementChecked, false);
+            GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_05", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementChecked, false);
+            GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_06", Singleton<GameManager>.Instance.TotalPlayTime, OnAchievementChecked, false);
         }
     }
 
@@ -284,7 +284,7 @@ public class InGamePanel : BasePanel
     /// Achievement check callback.
     /// </summary>
     /// <param name="completed"></param>
-    private void OnAchievementCheked(bool completed)
+    private void OnAchievementChecked(bool completed)
     {
         // The result is only logged; nothing here depends on whether the achievement completed.
         Debug.Log("Achievement Checked");
@@ -510,23 +510,23 @@ public class InGamePanel : BasePanel
     private void CheckAchievement()
     {
         // Check score achievement.
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_07", (int)_score, OnAchievementCheked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_07", (int)_score, OnAchievementChecked, false);
         // The score is cast to int for the achievement check, so scores above int.MaxValue do not
         // fit.
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_08", (int)_score, OnAchievementCheked, false);
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_09", (int)_score, OnAchievementCheked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_08", (int)_score, OnAchievementChecked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_09", (int)_score, OnAchievementChecked, false);
 
         // Check multiplier achievement.
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_10", _multiplier, OnAchievementCheked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_10", _multiplier, OnAchievementChecked, false);
         // Multiplier is 1 plus combo/10 with integer division, e.g. combo 25 gives 3.
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_11", _multiplier, OnAchievementCheked, false);
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_12", _multiplier, OnAchievementCheked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_11", _multiplier, OnAchievementChecked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_12", _multiplier, OnAchievementChecked, false);
 
         // Check typing achievement.
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_13", _typing, OnAchievementCheked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_13", _typing, OnAchievementChecked, false);
         // _typing counts correct letters, not whole words.
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_14", _typing, OnAchievementCheked, false);
-        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_15", _typing, OnAchievementCheked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_14", _typing, OnAchievementChecked, false);
+        GooglePlayServiceManager.Instance.CheckAchievement("ACHIEVEMENT_ID_15", _typing, OnAchievementChecked, false);
     }
 
     /// <summary>

@@ -40,7 +40,7 @@ namespace QualeMex.Assets.Scripts.Managers{
                     if(_timeEnumerator == null)
                     {
                         _currentTime = DateTime.Now;
-                        _timeEnumerator = StartCoroutine(StarTimeEnumerator());
+                        _timeEnumerator = StartCoroutine(StartTimeEnumerator());
                     }
                     base.Initialize();
                 }
@@ -76,10 +76,10 @@ namespace QualeMex.Assets.Scripts.Managers{
             onGetServerTime?.Invoke(dateTime);
 
             if (_timeEnumerator != null) StopCoroutine(_timeEnumerator);
-            _timeEnumerator = StartCoroutine(StarTimeEnumerator());
+            _timeEnumerator = StartCoroutine(StartTimeEnumerator());
         }
 
-        IEnumerator StarTimeEnumerator()
+        IEnumerator StartTimeEnumerator()
         {
             while(true)
             {
