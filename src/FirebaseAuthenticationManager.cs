@@ -283,8 +283,7 @@ public class FirebaseAuthenticationManager : Manager<FirebaseAuthenticationManag
 
         if (authTask.IsFaulted || authTask.IsCanceled)
         {
-            var errorString = Utility.GetErrorString(authTask);
-            Debug(errorString);
+            Debug(Utility.GetErrorString(authTask));
         }
         else
         {

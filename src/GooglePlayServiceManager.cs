@@ -86,7 +86,7 @@ public class GooglePlayServiceManager : Manager<GooglePlayServiceManager>
                 {
                     if (online)
                     {
-                        PlayGamesPlatform.Instance.ReportProgress(id, (double) value, onReportCompleted);
+                        PlayGamesPlatform.Instance.ReportProgress(id, value, onReportCompleted);
                     }
                     else
                     {
@@ -94,7 +94,7 @@ public class GooglePlayServiceManager : Manager<GooglePlayServiceManager>
                         // reconnection.
                         NetworkInfoPanel.OnReconnected += () =>
                         {
-                            PlayGamesPlatform.Instance.ReportProgress(id, (double) value, onReportCompleted);
+                            PlayGamesPlatform.Instance.ReportProgress(id, value, onReportCompleted);
                         };
                         GuiManager.Instance.ShowPanel<NetworkInfoPanel>();
                     }
@@ -102,7 +102,7 @@ public class GooglePlayServiceManager : Manager<GooglePlayServiceManager>
             }
             else
             {
-                PlayGamesPlatform.Instance.ReportProgress(id, (double) value, onReportCompleted);
+                PlayGamesPlatform.Instance.ReportProgress(id, value, onReportCompleted);
             }
         }
     }
@@ -135,8 +135,7 @@ public class GooglePlayServiceManager : Manager<GooglePlayServiceManager>
                              GooglePlayServiceManager.Instance._achievementList.Clear();
                              foreach (var achievement in achievements)
                              {
-                                 var playgameAchievement = (PlayGamesAchievement) achievement;
-                                 GooglePlayServiceManager.Instance._achievementList.Add(playgameAchievement);
+                                 GooglePlayServiceManager.Instance._achievementList.Add((PlayGamesAchievement) achievement);
                              }
                          });
                         }

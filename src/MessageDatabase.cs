@@ -47,8 +47,7 @@ public class MessageDatabase : Database<Message>
 										    }
 										    else
 										    {
-											    var ss = t.Result;
-											    AddDataList(ss, ref List);
+											    AddDataList(t.Result, ref List);
 										    }
 									    });
 					    }

@@ -25,10 +25,9 @@ public class MessageItem : MonoBehaviour
         data = data.Substring(2, 16);
         // The 16 digits are microseconds; dividing by 1000 gives the milliseconds that
         // UnixTimeStampToDateTime takes, so 1500000000000000 becomes 1500000000000.
-        double _double = double.Parse(data) / 1000;
+        double milliseconds = double.Parse(data) / 1000;
 
-        string dateTimeLong = Utility.UnixTimeStampToDateTime(_double).ToLongTimeString();
-        TimeValueText.text = dateTimeLong;
+        TimeValueText.text = Utility.UnixTimeStampToDateTime(milliseconds).ToLongTimeString();
         SenderNameText.text = messageData.senderName;
         MessageValueText.text = messageData.data.message;
         if(!string.IsNullOrEmpty(messageData.notification.icon))

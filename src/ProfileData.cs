@@ -108,8 +108,7 @@ public class ProfileData : IBaseData
 	        return;
         }
 
-        TemporaryData data = new TemporaryData(dataName, dataValue);
-        TemporaryDataList.Add(data);
+        TemporaryDataList.Add(new TemporaryData(dataName, dataValue));
     }
 
     public TemporaryData GetTemporaryData(string name, string defaultValue = "")

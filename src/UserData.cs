@@ -35,8 +35,7 @@ public class UserData
     {
         get
         {
-	        var @string = System.Text.Encoding.UTF8.GetString(_password);
-	        return @string;
+	        return System.Text.Encoding.UTF8.GetString(_password);
         }
     }
 
@@ -48,16 +47,14 @@ public class UserData
 
     public void SetPassword(string password)
     {
-        System.Byte[] byteArray = System.Text.Encoding.UTF8.GetBytes (password);
-        _password = byteArray;
+        _password = System.Text.Encoding.UTF8.GetBytes(password);
         Save();
     }
 
     public void SetEmailAndPassword(string email, string password)
     {
         _email = email;
-        System.Byte[] byteArray = System.Text.Encoding.UTF8.GetBytes (password);
-        _password = byteArray;
+        _password = System.Text.Encoding.UTF8.GetBytes(password);
         Save();
     }
 

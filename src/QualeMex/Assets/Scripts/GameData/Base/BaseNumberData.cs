@@ -100,8 +100,7 @@ namespace QualeMex.Assets.Scripts.GameData.Base
         /// scale.
         /// </summary>
         public static BaseNumberData operator -(BaseNumberData data) {
-            var newData = new BaseNumberData(data) {_number = -data.Number};
-            return newData;
+            return new BaseNumberData(data) {_number = -data.Number};
         }
 
         /// <summary>
