@@ -14,8 +14,6 @@ namespace QualeMex.Assets.Scripts.Utilities
     /// </summary>
     public static class Utility
     {
-        private static DateTime _epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-
         /// <summary>
         /// The whole amount: the mantissa times 1000 to the power of the level, rounded.
         /// </summary>
@@ -34,7 +32,7 @@ namespace QualeMex.Assets.Scripts.Utilities
         /// </summary>
         public static DateTime UnixTimeStampToDateTime(double unixTimeStamp)
         {
-            return _epoch.AddMilliseconds(unixTimeStamp).ToLocalTime();
+            return DateTime.UnixEpoch.AddMilliseconds(unixTimeStamp).ToLocalTime();
         }
 
         /// <summary>
@@ -42,7 +40,7 @@ namespace QualeMex.Assets.Scripts.Utilities
         /// </summary>
         public static long ConvertToUnixTime(DateTime dateTime)
         {
-            return (long)(dateTime.ToUniversalTime() - _epoch).TotalMilliseconds;
+            return (long)(dateTime.ToUniversalTime() - DateTime.UnixEpoch).TotalMilliseconds;
         }
 
         /// <summary>
